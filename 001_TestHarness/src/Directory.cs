@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+
+namespace TestHarness
+{
+    public class FileDirectory
+    {
+        private string _path = "./FileDirectory/";
+        public FileDirectory()
+        {
+            Console.Write("\nCreating File directory in AppDomain: {0}\n", AppDomain.CurrentDomain.FriendlyName);
+            // Resolved against the current working directory at construction, so launching from
+            // another folder points elsewhere.
+            _absolutePath = Path.GetFullPath(_path);
+        }
+
+        public static string absolutePath
+        {
+            get
+            {
+                // The static path is set only by the constructor, so a throwaway instance fills it
+                // on first access.
+                if( _absolutePath == null )
+                    new FileDirectory();
+                return _absolutePath;
+            }
+        }
+
+        /// <summary>
+        /// Copies each name from the stored folder into destination, overwriting existing copies;
+        /// the first failing copy throws and leaves later files uncopied.
+        /// </summary>
+        public static void GetFiles(string destination, string[] files)
+        {
+            foreach (var file in files)
+            {
+                string sourcepath = Path.Combine(absolutePath, file);
+                // A rooted file name makes Path.Combine ignore destination.
+                string targetpath = Path.Combine(destination, file);
+                File.Copy(sourcepath, targetpath, true);    
+            }
+        }
+        static string _absolutePath = null;
+    }
+
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            FileDirectory dir = new FileDirectory();
+            string[] files = { "TestRequest.xml" };
+            try
+            {
+                FileDirectory.GetFiles("c:/temp/", files);
+                Console.WriteLine("File is Successfully copied.");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("File is not copied because of exception: {0}.", ex.Message);
+            }
+        }
+    }
+}
