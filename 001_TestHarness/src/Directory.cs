@@ -28,17 +28,29 @@ namespace TestHarness
 
         /// <summary>
         /// Copies each name from the stored folder into destination, overwriting existing copies;
-        /// the first failing copy throws and leaves later files uncopied.
+        /// a name resolving outside either folder is skipped, and the first failing copy throws
+        /// and leaves later files uncopied.
         /// </summary>
         public static void GetFiles(string destination, string[] files)
         {
             foreach (var file in files)
             {
                 string sourcepath = Path.Combine(absolutePath, file);
-                // A rooted file name makes Path.Combine ignore destination.
+                // A rooted file name or ".." would make Path.Combine leave either folder, so such a
+                // name is skipped.
                 string targetpath = Path.Combine(destination, file);
+                if (!IsInsideFolder(absolutePath, sourcepath) || !IsInsideFolder(destination, targetpath))
+                {
+                    Console.Write("\n  Skipping \"{0}\": not inside the file directory or \"{1}\"\n", file, destination);
+                    continue;
+                }
                 File.Copy(sourcepath, targetpath, true);    
             }
+        }
+        static bool IsInsideFolder(string baseFolder, string candidate)
+        {
+            string root = Path.GetFullPath(baseFolder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return Path.GetFullPath(candidate).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
         static string _absolutePath = null;
     }

@@ -242,8 +242,8 @@ namespace TestHarness
                     foreach (Type t in types)
                     {
                         // Abstract classes and classes without a public parameterless constructor
-                        // pass this test but fail in CreateInstance. The catch below then skips
-                        // the rest of that file.
+                        // pass this test but fail in CreateInstance. The catch below then logs the
+                        // exception and skips the rest of that file.
                         if (t.IsClass == true && typeof(ITest).IsAssignableFrom(t) == true) // if its class and has required implementation of ITest interface
                         {
                             ITest dllDef = (ITest)Activator.CreateInstance(t); // craetes instance
@@ -256,6 +256,7 @@ namespace TestHarness
                 }
                 catch (Exception ex)
                 {
+                    log.append(String.Format("Exception: {0}", ex.Message));
                     Console.Write("\nException: {0} caught in AppDomain: {1}", ex.Message, AppDomain.CurrentDomain.FriendlyName);
                 }
             }

@@ -14,12 +14,13 @@ namespace TestHarness
                 // The relative path resolves against the current working directory, not the exe
                 // folder.
                 string request = "./FileDirectory/TestRequest2.xml"; // XML request file
-                // The stream is never closed, so the request file stays open until the process
-                // ends.
-                FileStream _request = new FileStream(request, FileMode.Open);
+                // The stream is closed once the request is parsed, so the request file is not held
+                // open during testing.
+                using FileStream _request = new FileStream(request, FileMode.Open);
                 LoadAndExecute testObj = new LoadAndExecute(); // loads Test object to decode, parse request for main app domain
 
                 testObj.ParseRequest(XDocument.Load(_request)); // stores parse and decoded request
+                _request.Close();
 
                 testObj.InitiateTesting(); // sets up permenant, temporary storage of info to log and files respectivley and does all the necessary tests.
 

@@ -7,15 +7,17 @@ namespace TestHarness.Tests
     public class PartsTests
     {
         [Fact]
-        public void GetFilesCopiesFromFileDirectoryAndThrowsOnMissingName()
+        public void GetFilesCopiesFromFileDirectorySkipsNamesOutsideAndThrowsOnMissingName()
         {
             Directory.CreateDirectory(FileDirectory.absolutePath);
             File.WriteAllText(Path.Combine(FileDirectory.absolutePath, "copy.txt"), "stored");
-            string destination = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllText(Path.Combine(FileDirectory.absolutePath, "../outside.txt"), "outside");
+            string destination = Directory.CreateTempSubdirectory().CreateSubdirectory("copies").FullName;
 
-            FileDirectory.GetFiles(destination, new[] { "copy.txt" });
+            FileDirectory.GetFiles(destination, new[] { "copy.txt", "../outside.txt" });
 
             Assert.Equal("stored", File.ReadAllText(Path.Combine(destination, "copy.txt")));
+            Assert.False(File.Exists(Path.Combine(destination, "../outside.txt")));
             Assert.Throws<FileNotFoundException>(() => FileDirectory.GetFiles(destination, new[] { "missing.txt" }));
         }
 
