@@ -23,7 +23,7 @@ namespace TestHarness
             public ITest testDriver;
         }
         ILogger log; //logger
-        List<TestData> testDriver = new List<TestData>();
+        List<TestData> testDrivers = new List<TestData>();
         List<TestDetail> _testdetails; // contain data from request
         /// <summary>
         /// Grows by one folder name in CreateDirectories, so InitiateTesting should run once per
@@ -126,7 +126,7 @@ namespace TestHarness
         {
             Console.Write("\nClearing all containers to execute new test in AppDomain: {0}\n", AppDomain.CurrentDomain.FriendlyName);
             log.flushLogs(); // clear all log text
-            testDriver.Clear(); //clear testdriver container
+            testDrivers.Clear(); //clear testdriver container
             files.Clear(); // clear files container
         }
 
@@ -174,21 +174,21 @@ namespace TestHarness
         {
             // With no loaded drivers nothing is logged, not even Failed, so a test whose files
             // failed to load leaves no result line.
-            if (testDriver.Count == 0) return;
+            if (testDrivers.Count == 0) return;
              
 
             // The driver and every test code file are loaded, so any ITest class in a test code
             // file also runs and logs its own result.
-            foreach (TestData drivers in testDriver)
+            foreach (TestData driver in testDrivers)
             {
                 
                 Stopwatch timer = new Stopwatch();
                 try
                 {
-                    Console.Write("\nRunning test  driver {0} in AppDomain: {1}", drivers.Name ,AppDomain.CurrentDomain.FriendlyName);
+                    Console.Write("\nRunning test  driver {0} in AppDomain: {1}", driver.Name ,AppDomain.CurrentDomain.FriendlyName);
                     timer.Reset();
                     timer.Start();
-                    if (execute(drivers.testDriver))
+                    if (execute(driver.testDriver))
                     {
                         // Stopping here as well as in finally is harmless, since Stop on a stopped
                         // Stopwatch does nothing.
@@ -225,18 +225,18 @@ namespace TestHarness
 
                     // File names come from the request and may hold ".." or a rooted path, which
                     // Path.Combine would resolve outside path.
-                    string path1 = Path.Combine(path, file); // absoulte path of dll file
-                    Console.Write("\n  Loading: \"{0}\" in AppDomain: {1}", path1, AppDomain.CurrentDomain.FriendlyName); // logs dll file informtion
+                    string filePath = Path.Combine(path, file); // absoulte path of dll file
+                    Console.Write("\n  Loading: \"{0}\" in AppDomain: {1}", filePath, AppDomain.CurrentDomain.FriendlyName); // logs dll file informtion
                 try
                 {
-                    if (!IsInsideFolder(path, path1))
+                    if (!IsInsideFolder(path, filePath))
                     {
-                        Console.Write("\n  Skipping \"{0}\": not inside temporary directory in AppDomain: {1}", path1, AppDomain.CurrentDomain.FriendlyName);
+                        Console.Write("\n  Skipping \"{0}\": not inside temporary directory in AppDomain: {1}", filePath, AppDomain.CurrentDomain.FriendlyName);
                         continue;
                     }
                     // LoadFrom loads into this AppDomain, and the file stays locked until the
                     // domain unloads, so the temporary folder cannot be deleted while it lives.
-                    Assembly asm = Assembly.LoadFrom(path1); // load assembly
+                    Assembly asm = Assembly.LoadFrom(filePath); // load assembly
                     Type[] types = asm.GetExportedTypes(); // get type of every exported functions from assembly
 
                     foreach (Type t in types)
@@ -250,7 +250,7 @@ namespace TestHarness
                             TestData temp;
                             temp.Name = t.Name; // store Name of test driver and test code 
                             temp.testDriver = dllDef; // store instance of Itest driver object
-                            testDriver.Add(temp); // add driver information object to container.
+                            testDrivers.Add(temp); // add driver information object to container.
                         }
                     }
                 }
@@ -263,7 +263,7 @@ namespace TestHarness
                 Console.Write("\n");
             
             // The result is not used by doTest: runTest checks the count itself.
-            return testDriver.Count > 0; // return true or false if dll in container
+            return testDrivers.Count > 0; // return true or false if dll in container
         }
 
     }
