@@ -59,7 +59,7 @@ namespace TestHarness
     {
         static void Main(string[] args)
         {
-            FileDirectory dir = new FileDirectory();
+            new FileDirectory();
             string[] files = { "TestRequest.xml" };
             try
             {

@@ -23,8 +23,7 @@ namespace TestHarness
         {
             // Never waits: an empty queue yields default(T), so callers cannot tell an empty queue
             // from a stored null or default value.
-            T temp = blockingQ.Any() ? blockingQ.Dequeue() : default(T);
-            return temp;
+            return blockingQ.Any() ? blockingQ.Dequeue() : default(T);
         }
     }
 }

@@ -78,7 +78,7 @@ namespace TestHarness
                 files.Add(requestedtest.testDriver);
                 log.append(String.Format("Author       : \"{0}\"", requestedtest.author));
                 log.append(String.Format("AuthorType   : \"{0}\"", requestedtest.authortype));
-                log.append(String.Format("Test Driver and Test Code Info:", new object[0]));
+                log.append("Test Driver and Test Code Info:");
                 log.append(String.Format("Test Driver  : \"{0}\"", requestedtest.testDriver));
                 string message = "Running a Test Driver " + requestedtest.testDriver + " on "; // this help in logging what test is performed
 
@@ -193,12 +193,12 @@ namespace TestHarness
                         // Stopping here as well as in finally is harmless, since Stop on a stopped
                         // Stopwatch does nothing.
                         timer.Stop();
-                        log.append(String.Format("Test Result: Passed")); // test driver logs passed
+                        log.append("Test Result: Passed"); // test driver logs passed
                         Console.Write("\nTest Result: Passed in AppDomain: {0}\n", AppDomain.CurrentDomain.FriendlyName);
                     }
                     else
                     {
-                        log.append(String.Format("Test Result: Failed")); // test driver logs failed
+                        log.append("Test Result: Failed"); // test driver logs failed
                         Console.Write("\nTest Result: Failed in AppDomain: {0}\n", AppDomain.CurrentDomain.FriendlyName);
                     }
                 }
