@@ -16,7 +16,7 @@ namespace TestHarness
                 string request = "./FileDirectory/TestRequest2.xml"; // XML request file
                 // The stream is closed once the request is parsed, so the request file is not held
                 // open during testing.
-                using FileStream _request = new FileStream(request, FileMode.Open);
+                FileStream _request = new FileStream(request, FileMode.Open);
                 LoadAndExecute testObj = new LoadAndExecute(); // loads Test object to decode, parse request for main app domain
 
                 testObj.ParseRequest(XDocument.Load(_request)); // stores parse and decoded request
